@@ -66,7 +66,7 @@ public class MenuHandler : MonoBehaviour
 		}
 	}
 
-	void OnDisbale()
+	void OnDisable()
 	{
 		if(Instance)
 		{
@@ -106,6 +106,14 @@ public class MenuHandler : MonoBehaviour
         CheckSocialBtnVisibility();
         // The authentication check runs 0.5 s later instead of during Start.
         Invoke("CheckForAuthenticationSuccess", 0.5f);
+	}
+	//======================================================
+	void CheckForAuthenticationSuccess()
+	{
+		if(Social.localUser.authenticated)
+			txt_SignIn.text = "Sign Out";
+		else
+			txt_SignIn.text = "Sign In";
 	}
 	//======================================================
 	void SetLevelContentPos()

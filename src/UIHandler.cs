@@ -35,7 +35,7 @@ public class UIHandler : MonoBehaviour
 		}
 	}
 	
-	void OnDisbale()
+	void OnDisable()
 	{
 		if(Instance)
 			Instance = null;

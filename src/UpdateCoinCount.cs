@@ -11,7 +11,7 @@ public class UpdateCoinCount : MonoBehaviour
  	/// -1 makes the first Update always write the text.
  	/// </summary>
  	private int currentCoinVal = -1;
-	void OnAwake()
+	void Awake()
 	{
 		currentCoinVal = StaticVariables.iTotalCoins;
 		_CoinText.text = ""+currentCoinVal;
