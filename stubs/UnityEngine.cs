@@ -254,8 +254,12 @@ namespace UnityEngine
 			Time.time += deltaTime;
 			foreach (var load in loads.ToList())
 			{
-				load.progress = Math.Min(0.9f, (Time.time - load.since) / LoadTime * 0.9f);
-				if (Time.time - load.since < LoadTime) continue;
+				// Progress stays a frame at 0.9, as Unity's does until the switch.
+				if (load.progress < 0.9f)
+				{
+					load.progress = Math.Min(0.9f, (Time.time - load.since) / LoadTime * 0.9f);
+					continue;
+				}
 				load.isDone = true;
 				loads.Remove(load);
 				pending = load.scene;

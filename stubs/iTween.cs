@@ -50,12 +50,14 @@ public class iTween : MonoBehaviour
 		if (elapsed < delay) return;
 		if (!begun) Begin();
 		float t = time > 0 ? Math.Min(1, (elapsed - delay) / time) : 1;
-		float e = t >= 1 ? 1 : Ease(args["easetype"] is EaseType type ? type : EaseType.linear, t);
+		float e = Ease(args["easetype"] is EaseType type ? type : EaseType.linear, t);
+		// The last step lands on the end value exactly.
+		var reached = t >= 1 ? end : start + (end - start) * e;
 		switch (kind)
 		{
-			case "value": Send(args["onupdatetarget"] as GameObject ?? gameObject, (string)args["onupdate"], from + (to - from) * e); break;
-			case "scale": transform.localScale = start + (end - start) * e; break;
-			case "move": transform.localPosition = start + (end - start) * e; break;
+			case "value": Send(args["onupdatetarget"] as GameObject ?? gameObject, (string)args["onupdate"], t >= 1 ? to : from + (to - from) * e); break;
+			case "scale": transform.localScale = reached; break;
+			case "move": transform.localPosition = reached; break;
 			case "punch": transform.localScale = start + end * (MathF.Sin(t * MathF.PI * 4) * (1 - t)); break;
 			case "shake":
 				float left = 1 - t;
