@@ -284,9 +284,9 @@ namespace UnityEngine
 			if (pending == null) return;
 			string scene = pending;
 			pending = null;
+			if (!scenes.TryGetValue(scene, out var create)) throw new ArgumentException("No scene named " + scene);
 			loads.Clear();
 			foreach (var o in objects.Where(o => o.transform.parent == null && !o.kept).ToList()) Destroy(o);
-			if (!scenes.TryGetValue(scene, out var create)) throw new ArgumentException("No scene named " + scene);
 			Scene = scene;
 			Loads++;
 			create();
