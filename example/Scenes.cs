@@ -167,7 +167,7 @@ public static class Scenes
 		return root;
 	}
 
-	static GameObject Make(string name, GameObject parent, bool active = true)
+	public static GameObject Make(string name, GameObject parent, bool active = true)
 	{
 		var go = new GameObject(name);
 		go.transform.parent = parent.transform;

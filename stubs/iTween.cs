@@ -12,8 +12,9 @@ public class iTween : MonoBehaviour
 	static readonly System.Random random = new System.Random();
 	string kind;
 	Hashtable args;
-	float elapsed, from, to;
+	float elapsed;
 	bool begun;
+	// A value tween runs from start.x to end.x.
 	Vector3 start, end;
 
 	public static Hashtable Hash(params object[] args)
@@ -55,7 +56,7 @@ public class iTween : MonoBehaviour
 		var reached = t >= 1 ? end : start + (end - start) * e;
 		switch (kind)
 		{
-			case "value": Send(args["onupdatetarget"] as GameObject ?? gameObject, (string)args["onupdate"], t >= 1 ? to : from + (to - from) * e); break;
+			case "value": Send(args["onupdatetarget"] as GameObject ?? gameObject, (string)args["onupdate"], reached.x); break;
 			case "scale": transform.localScale = reached; break;
 			case "move": transform.localPosition = reached; break;
 			case "punch": transform.localScale = start + end * (MathF.Sin(t * MathF.PI * 4) * (1 - t)); break;
@@ -76,8 +77,8 @@ public class iTween : MonoBehaviour
 		begun = true;
 		if (kind == "value")
 		{
-			from = Get("from", 0);
-			to = Get("to", 0);
+			start = new Vector3(Get("from", 0), 0, 0);
+			end = new Vector3(Get("to", 0), 0, 0);
 			return;
 		}
 		start = kind == "move" ? transform.localPosition : transform.localScale;

@@ -287,13 +287,6 @@ public class GameTests
 		Assert.Equal("Sign In", Text("txt_SignIn"));
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		var child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
 	[Fact]
 	public void PopUpsSetTheirStateWhenTheyEndAndSwitchOffOnExitAndTheCarTurns()
 	{
@@ -307,13 +300,13 @@ public class GameTests
 		var panel = new GameObject("PopUp");
 		panel.SetActive(false);
 		var popUp = panel.AddComponent<PopUpAnimation>();
-		popUp.obj_FadeObj = Child(panel, "Fade");
+		popUp.obj_FadeObj = Scenes.Make("Fade", panel);
 		var fade = popUp.obj_FadeObj.AddComponent<CanvasGroup>();
-		popUp.obj_MoveCenterObject = Child(panel, "Center");
+		popUp.obj_MoveCenterObject = Scenes.Make("Center", panel);
 		popUp.obj_MoveCenterObject.transform.localPosition = new Vector3(0, 500, 0);
-		popUp.obj_Eagle_Left = Child(panel, "Left");
-		popUp.obj_Eagle_Right = Child(panel, "Right");
-		popUp.obj_ScalingObj = Child(panel, "Middle");
+		popUp.obj_Eagle_Left = Scenes.Make("Left", panel);
+		popUp.obj_Eagle_Right = Scenes.Make("Right", panel);
+		popUp.obj_ScalingObj = Scenes.Make("Middle", panel);
 		panel.SetActive(true);
 		popUp.StartCoroutine(popUp.OnEntryAnimation(Shop));
 		Frames(1);
@@ -326,8 +319,8 @@ public class GameTests
 		Assert.Equal((false, 500f, 0f), (panel.activeSelf, popUp.obj_MoveCenterObject.transform.localPosition.y, fade.alpha));
 
 		var handler = new GameObject("Handler").AddComponent<PopUpAnimationHandler>();
-		handler.obj_CenterFade = Child(handler.gameObject, "Fade").AddComponent<CanvasGroup>();
-		handler.ScaleObjs = new[] { Child(handler.gameObject, "Item") };
+		handler.obj_CenterFade = Scenes.Make("Fade", handler.gameObject).AddComponent<CanvasGroup>();
+		handler.ScaleObjs = new[] { Scenes.Make("Item", handler.gameObject) };
 		handler.StartCoroutine(handler.EntryAnimation(Credits));
 		Frames(1);
 		Assert.Equal(Shop, State);
