@@ -474,10 +474,9 @@ public class MenuHandler : MonoBehaviour
 	{
 		StartCoroutine(obj_FreeCash.GetComponent<MenuPageAnimation>().ExitAnimation());
 		yield return new WaitForSeconds(0.1f);
-		// Closing Free Cash sets CarSelection directly, although the caller also starts
-		// ShowCharacterSelection, which clears the state and sets it again once its animation
-		// ends.
-		StaticVariables.mGameState = eGAMESTATE.CarSelection;
+		// The state stays None: ShowCharacterSelection, which the caller also starts, sets
+		// CarSelection once its animation ends.
+		StaticVariables.mGameState = eGAMESTATE.None;
 	}
 	//======================================================
 	IEnumerator ShowStorePage(float delayTime = 0)
