@@ -67,7 +67,9 @@ public class SoundsHandler : MonoBehaviour
 			endVal = BGVolume;
 		}
 		// Fades from the current volume, so a fade started midway keeps going smoothly from where
-		// it is.
+		// it is; the earlier fade stops so that only one sets the volume.
+		if(GetComponent<iTween>())
+			DestroyImmediate(GetComponent<iTween>());
 		iTween.ValueTo(this.gameObject,iTween.Hash("from",_BGSoundsource.volume,"to",endVal,"time",3f,"easetype",iTween.EaseType.linear,"onupdate","updateVolumeItween","onupdatetarget",this.gameObject));	
 	}
 
