@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class LoadingPage : MonoBehaviour 
 {
-	private AsyncOperation _async;//used for threeding
+	private AsyncOperation _async;//the scene loading in the background
 
 	[SerializeField]
 	private Image _ProgressBarSlider;

@@ -25,7 +25,7 @@ public class SoundsHandler : MonoBehaviour
 	
 	public void ChangeSoundState()
 	{
-		// iTween sound state is 1 for on and 0 for off; it is used directly as the global listener
+		// The sound state is 1 for on and 0 for off; it is used directly as the global listener
 		// volume.
 		if (StaticVariables.iSoundStatus == 1) {
 			StaticVariables.iSoundStatus = 0;
