@@ -392,11 +392,11 @@ public class MenuHandler : MonoBehaviour
 		// that state.
 		if(StaticVariables.mGameState == eGAMESTATE.LevelSelection)
 		{
-			CheckForLevelVisibiliy();
+			CheckForLevelVisibility();
 		}
 	}
 
-	void CheckForLevelVisibiliy()
+	void CheckForLevelVisibility()
 	{
 		// Looks up every LSLevelDetails in the scene on each call rather than keeping a list.
 		LSLevelDetails[] goLevelsDetails = FindObjectsOfType<LSLevelDetails>();
